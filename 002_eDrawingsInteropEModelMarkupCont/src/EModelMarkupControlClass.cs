@@ -49,5 +49,6 @@ namespace eDrawings.Interop.EModelMarkupControl
         /// </summary>
         [MethodImpl(MethodImplOptions.InternalCall)]
         public virtual extern void SetMainFrame([In, ComAliasName("eDrawings.Interop.EModelMarkupControl.LONG_PTR")] long inValue);
+        public virtual extern event _IEModelMarkupControlEvents_OnMeasureResultsChangedEventHandler OnMeasureResultsChanged;
     }
 }
