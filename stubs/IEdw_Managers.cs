@@ -36,6 +36,11 @@ namespace IEdw
         {
             Configs = doc.Model.Elements("config").Select(c => new IEdw_Config(c,
                 doc.Model.Elements("view").Any(v => (string)v.Attribute("config") == (string)c.Attribute("name") && !(bool?)v.Attribute("orphaned") == true))).ToList();
+            if (Configs.Count == 0)
+            {
+                // Every document has at least its default configuration.
+                Configs.Add(new IEdw_Config(new XElement("config", new XAttribute("name", "Default")), false));
+            }
             ActiveConfig = Configs.FirstOrDefault(c => c.Name == (string)doc.Model.Attribute("activeConfig")) ?? Configs.FirstOrDefault();
         }
 

@@ -731,6 +731,10 @@ namespace eDrawings
             }
             bool isVisible = (bool)e.NewValue;
             SwitchOnOffRadioButtons(isVisible);
+            if (isVisible)
+            {
+                SetDlgState();
+            }
         }
 
         #endregion
