@@ -15,6 +15,7 @@ namespace eDrawings
         /// </summary>
         public AddARDevice()
         {
+            new WPFRes.WpfResourceLoader(this);
             this.InitializeComponent();
 
             this.WindowStartupLocation = System.Windows.WindowStartupLocation.CenterOwner;

@@ -208,6 +208,58 @@ namespace eDrawings
             ExitApp();
         }
 
+        /// <summary>
+        /// Enables the platform menu items that need a signed-in user, in every main window.
+        /// </summary>
+        public static void ToggleAll3DExpMenuState(bool enable)
+        {
+            foreach (MainWindow window in mainWindowCollection)
+            {
+                window.m3DESave.IsEnabled = enable;
+                window.m3DESaveAs.IsEnabled = enable;
+                window.m3DELaunch3DD.IsEnabled = enable;
+                window.m3DESignOut.IsEnabled = enable;
+            }
+        }
+
+        private void Cloud_Open_Click(object sender, RoutedEventArgs e)
+        {
+            _3DExperienceHostWindow win = _3DExperienceHostWindow.Get3DExpWindow();
+            win.DoAutoLogin();
+            if (_3DExperienceHostWindow.IsLoggedIn)
+            {
+                win.ShowOpenDialog();
+            }
+            else
+            {
+                win.ShowSplashScreenDialog(eDrawings3DExperience.IntentAfterSplashScreen.eOpen);
+            }
+        }
+
+        private void Cloud_Save_Click(object sender, RoutedEventArgs e)
+        {
+            _3DExperienceHostWindow win = _3DExperienceHostWindow.Get3DExpWindow();
+            win.FileToSave = Doc == null ? "" : Doc.FilenameAndPath();
+            if (sender == m3DESaveAs)
+            {
+                win.ShowSaveAsNewDialog();
+            }
+            else
+            {
+                win.ShowSaveDialog();
+            }
+        }
+
+        private void Cloud_Dashboard_Click(object sender, RoutedEventArgs e)
+        {
+            _3DExperienceHostWindow.Get3DExpWindow().Open3DDashboard();
+        }
+
+        private void Cloud_SignOut_Click(object sender, RoutedEventArgs e)
+        {
+            _3DExperienceHostWindow.Get3DExpWindow().ShowLogOffMessage();
+        }
+
         protected override void OnClosed(EventArgs e)
         {
             mainWindowCollection.Remove(this);

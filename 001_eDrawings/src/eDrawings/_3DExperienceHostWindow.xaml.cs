@@ -7,16 +7,12 @@ using System.Collections.Generic;
 using System.Xml;
 using System.Linq;
 using System.IO;
-using Edrawings.Resources;
 using System.Diagnostics;
 using System.Threading;
-using eDrawings_Core;
 using System.Collections.ObjectModel;
 using System.Runtime.InteropServices;
-using SolidWorks.Interop.edrawings;
 using eDrawings3DExperience;
 using System.Windows.Media;
-using EModelMessageBoxClasses;
 
 namespace eDrawings
 {
@@ -264,6 +260,7 @@ public partial class _3DExperienceHostWindow : Window
             // extract necessary server information
             ExtractServerInformation();
 
+            new WPFRes.WpfResourceLoader(this);
             InitializeComponent();
 
             SourceInitialized += new EventHandler(ThreeDExp_SourceInitialized);
@@ -515,8 +512,8 @@ public partial class _3DExperienceHostWindow : Window
                     mOfh.MarkFileAsDownloaded(fullPath, s4);
                     win.Hide();
                     Collection<SceneMain> s = SceneMain.SceneCollection;
-                    SceneMain sce = s[0];
-                    SceneMain.CreateNewTabInSameWindow(sce.GetMainWindow, fullPath);
+                    // With no document open there is no scene yet: the first main window opens it.
+                    SceneMain.CreateNewTabInSameWindow(s.Count > 0 ? s[0].GetMainWindow : MainWindow.mainWindowCollection[0], fullPath);
                 }
                 else
                 {

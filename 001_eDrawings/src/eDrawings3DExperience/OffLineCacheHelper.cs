@@ -33,7 +33,7 @@ namespace eDrawings3DExperience
         
         private List<string> mCSFromDB = new List<string>(); 
         private List<string> mCSOffline = new List<string>(); 
-        private ConnectMgr mMgr;
+        private _3DExp.ConnectMgr mMgr;
         private string mXMLname;
 
         private List<string> mCSL = new List<string>(); 
@@ -48,7 +48,7 @@ namespace eDrawings3DExperience
             get { return mImageCache; }
         }
   
-        public OffLineCacheHelper(string p, ConnectMgr iMgr)
+        public OffLineCacheHelper(string p, _3DExp.ConnectMgr iMgr)
         {
             mMgr = iMgr;
             mXMLname = p;
