@@ -110,7 +110,7 @@ namespace eDrawings
                 dynamic resultObjCookie = jsonSerializerCookie.Deserialize<object>(strWebServices);
                 // Only the first platform's service list is searched.
                 dynamic serv = resultObjCookie["platforms"][0]["services"];
-                for (int i = 0; i < serv.Length; i++)
+                for (int i = 0; i < ((System.Collections.ICollection)serv).Count; i++)
                 {
                     if (serv[i]["id"] == "mppresentation")
                     {
@@ -234,6 +234,21 @@ namespace eDrawings
             // HttpWebRequest below carries the same session as the embedded page.
             cookiesList.Clear();
             String url = "https://eu1-ds-iam.3dexperience.3ds.com";
+            // The sign-in site can be set beside the services site, as 3DExpMarketplaceLoginSite.
+            using (RegistryKey loginKey = Registry.CurrentUser.OpenSubKey(@"Software\eDrawings\" + eModelUtilities.GetVersion() + @"\General"))
+            {
+                try
+                {
+                    string loginURL = (string)loginKey.GetValue("3DExpMarketplaceLoginSite");
+                    if (!string.IsNullOrEmpty(loginURL))
+                    {
+                        url = loginURL;
+                    }
+                }
+                catch (Exception ex)
+                {
+                }
+            }
             CookieMonster mon = new CookieMonster();
             // Wait only when the visit started. If no visit takes place, the list stays empty and
             // the ticket request goes without cookies.
@@ -251,7 +266,7 @@ namespace eDrawings
             }
 
             string _3DDrive = "";
-            for (int i = 0; i < serv.Length; i++)
+            for (int i = 0; i < ((System.Collections.ICollection)serv).Count; i++)
             {
                 if (serv[i]["id"] == "drive")
                 {
@@ -416,7 +431,7 @@ namespace eDrawings
                 dynamic resultObjUpload = jsonSerializerUpload.Deserialize<object>(responseFromServerUpload);
                 string stratumID = resultObjUpload["id"];
                 string strStratumUrl = "";
-                for (int i = 0; i < serv.Length; i++)
+                for (int i = 0; i < ((System.Collections.ICollection)serv).Count; i++)
                 {
                     if (serv[i]["id"] == "mppresentation")
                     {

@@ -198,6 +198,20 @@ namespace eDrawings
             mainTabControl.RemoveTabItem(mainTabControl.SelectedItem as eTabItem, true);
         }
 
+        /// <summary>
+        /// Opens the 3D print marketplace for the active model.
+        /// </summary>
+        private void PrintMarketplace_Executed(object sender, ExecutedRoutedEventArgs e)
+        {
+            LoginDialog dialog = new LoginDialog();
+            dialog.FullFileName = Doc.FilenameAndPath();
+            dialog.ViewMgr = Doc.GetViewingMgr();
+            Window window = new Window { Owner = this, Width = 900, Height = 900, Title = Path.GetFileName(Doc.FilenameAndPath()) };
+            window.Content = new System.Windows.Forms.Integration.WindowsFormsHost { Child = dialog };
+            window.Closed += delegate { dialog.Dispose(); };
+            window.Show();
+        }
+
         private void HasDocument_CanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
             e.CanExecute = mActiveScene != null;
