@@ -28,6 +28,8 @@ namespace eDrawings
         protected override void OnStartup(StartupEventArgs e)
         {
             base.OnStartup(e);
+            // The platform window may still be open, hidden; the program ends with its main window.
+            ShutdownMode = ShutdownMode.OnMainWindowClose;
             eDrawings.MainWindow window = new eDrawings.MainWindow();
             window.Show();
             foreach (string path in e.Args)
