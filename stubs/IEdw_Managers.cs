@@ -35,7 +35,7 @@ namespace IEdw
         internal IEdw_ConfigMgr(IEdw_Doc doc)
         {
             Configs = doc.Model.Elements("config").Select(c => new IEdw_Config(c,
-                doc.Model.Elements("view").Any(v => (string)v.Attribute("config") == (string)c.Attribute("name") && !(bool?)v.Attribute("orphaned") == true))).ToList();
+                doc.Model.Elements("view").Any(v => ((string)v.Attribute("config") ?? (string)c.Attribute("name")) == (string)c.Attribute("name") && (bool?)v.Attribute("orphaned") != true))).ToList();
             if (Configs.Count == 0)
             {
                 // Every document has at least its default configuration.
