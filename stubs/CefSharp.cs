@@ -129,6 +129,11 @@ namespace CefSharp.WinForms
         public void RegisterJsObject(string name, object objectToBind)
         {
             mJsObjects[name] = objectToBind;
+            // The page already shown gets the buttons for this object's calls.
+            if (PageSource != null)
+            {
+                Show(PageSource);
+            }
         }
 
         public void Load(string url)

@@ -13,6 +13,7 @@
 //   POST /drive/resources/3ddrive/v1/bos/DSROOT/contents?tenant=  with the session cookies and
 //                                                 CSRF token: registers the receipt as a
 //                                                 document, answers its id
+// Started on its own (stubs.exe), it prints its address and runs until Enter is pressed.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -51,6 +52,15 @@ namespace stubs
             mListener.Prefixes.Add(BaseAddress + "/");
             mListener.Start();
             new Thread(Serve) { IsBackground = true }.Start();
+        }
+
+        public static void Main()
+        {
+            using (MarketplaceServices services = new MarketplaceServices("local"))
+            {
+                Console.WriteLine(services.BaseAddress);
+                Console.ReadLine();
+            }
         }
 
         public string BaseAddress { get; private set; }

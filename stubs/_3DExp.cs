@@ -242,7 +242,8 @@ namespace _3DExp
         /// </summary>
         public void SearchPattern(SWFileInfoWrapper pattern)
         {
-            Regex title = Wildcard(pattern.GetProperty("_TitlePattern"));
+            // The indexed search (no _NoIndex) finds the text anywhere in a title.
+            Regex title = Wildcard(pattern.GetProperty("_NoIndex") == "true" ? pattern.GetProperty("_TitlePattern") : "*" + pattern.GetProperty("_TitlePattern") + "*");
             string space = pattern.GetProperty("_CS");
             string type = pattern.GetProperty("_TypePattern");
             mSearchList = AllObjects().Where(w => title.IsMatch(w.GetProperty("title"))
@@ -287,17 +288,19 @@ namespace _3DExp
         }
 
         /// <summary>
-        /// Looks the object up by title in its space: _FILEEXISTS when there is one, _LockedBy its
-        /// lock, and _ERROR when that object is another one than this (its name differs).
+        /// Looks the object up by title in its space (without one, the space that holds the title):
+        /// _FILEEXISTS when there is one, _LockedBy its lock, and _ERROR when that object is another
+        /// one than this (its name differs).
         /// </summary>
         public SWFileInfoWrapper IsFileInDB_Block(SWFileInfoWrapper w)
         {
-            string space = w.GetProperty("collabspace").Length > 0 ? w.GetProperty("collabspace") : DefaultSpace();
+            string title = w.GetProperty("title");
+            string space = w.GetProperty("collabspace").Length > 0 ? w.GetProperty("collabspace")
+                : Spaces().FirstOrDefault(s => File.Exists(Path.Combine(mServer, s, title))) ?? DefaultSpace();
             if (!SignedIn || space == null)
             {
                 return null;
             }
-            string title = w.GetProperty("title");
             bool exists = File.Exists(Path.Combine(mServer, space, title));
             w.SetProperty("_FILEEXISTS", exists ? "true" : "false");
             w.SetProperty("_LockedBy", exists ? LockedBy(space, title) : "");
@@ -305,6 +308,7 @@ namespace _3DExp
             if (exists)
             {
                 w.SetProperty("oid", space + "/" + title);
+                w.SetProperty("collabspace", space);
             }
             return w;
         }

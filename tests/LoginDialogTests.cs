@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Windows.Forms;
 using eDrawings;
 using IEdw;
 using Microsoft.Win32;
@@ -50,7 +51,8 @@ namespace tests
                 Assert.Equal(mServer.BaseAddress + "/mp/addin?source:solidworks", dialog.chromeBrowser.Address);
 
                 dialog.FullFileName = model;
-                dialog.SaveFileDialog();
+                dialog.chromeBrowser.Controls.OfType<FlowLayoutPanel>().Single().Controls.OfType<Button>()
+                    .Single(b => b.Text == "sw3DPrintConnector.saveFileDialog()").PerformClick();
 
                 var upload = mServer.Uploads.Values.Single();
                 Assert.Matches(@"^bracket_\d{8}\d+\.STL$", upload.Key);

@@ -48,8 +48,8 @@ namespace eDrawings
         }
 
         /// <summary>
-        /// Same clearing as DragEnd when a view was applied. Otherwise, if nothing is selected, the
-        /// list is rebuilt with the current show-all state and cached for the document.
+        /// Same clearing as DragEnd when a view was applied. Then, if nothing is selected, the list
+        /// is rebuilt with the current show-all state and cached for the document.
         /// </summary>
         public void Reset3dViews()
         {
@@ -73,7 +73,6 @@ namespace eDrawings
                 }
 
                 mainWnd.Do3DViewReset = false;
-                return;
             }
 
             // A valid selection is kept, so rebuilding the list does not discard the user's pick.

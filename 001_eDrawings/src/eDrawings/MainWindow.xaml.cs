@@ -118,6 +118,7 @@ namespace eDrawings
                 measure.SwitchDataContext(doc, view);
                 moveComponents.SwitchDataContext(doc);
             }
+            threeDViewsPane.Visibility = DocProps.Has3DViews ? Visibility.Visible : Visibility.Collapsed;
             if (!tAttachments.IsEnabled)
             {
                 tAttachments.IsChecked = false;

@@ -215,6 +215,8 @@ namespace eDrawings
                 MeasureState = MeasureStatesDictionary[doc];
                 sFilters.DataContext = MeasureState;
             }
+
+            GetResultString();
         }
 
         /// <summary>

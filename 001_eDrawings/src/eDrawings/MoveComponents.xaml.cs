@@ -731,10 +731,6 @@ namespace eDrawings
             }
             bool isVisible = (bool)e.NewValue;
             SwitchOnOffRadioButtons(isVisible);
-            if (isVisible)
-            {
-                SetDlgState();
-            }
         }
 
         #endregion
