@@ -79,10 +79,63 @@ namespace tests
             }
 
             var upload = mServer.Uploads.Values.Single();
-            Assert.Matches(@"^Bracket_\d{8}\d+$", upload.Key);
+            Assert.Matches(@"^Bracket_\d{8}\d+\.STL$", upload.Key);
             Assert.StartsWith("solid Bracket", Encoding.ASCII.GetString(upload.Value));
             Assert.Equal(File.ReadAllBytes(Path.Combine(mDownloads, upload.Key)), upload.Value);
             Assert.Single(mServer.Documents);
+        }
+
+        [Fact]
+        public void ADialogGivenItsAddressSavesTheModelToo()
+        {
+            string model = Path.Combine(mModels, "bracket.stl");
+            File.WriteAllText(model, "solid bracket\nendsolid bracket\n");
+            using (LoginDialog dialog = new LoginDialog(mServer.BaseAddress + "/mp/addin?source:solidworks"))
+            {
+                dialog.FullFileName = model;
+                dialog.SaveFileDialog();
+            }
+
+            Assert.Equal(File.ReadAllBytes(model), mServer.Uploads.Values.Single().Value);
+            Assert.Single(mServer.Documents);
+        }
+
+        [Fact]
+        public void AServicesOrUploadFailureIsShownToTheUser()
+        {
+            string model = Path.Combine(mModels, "bracket.stl");
+            File.WriteAllText(model, "solid bracket\nendsolid bracket\n");
+            using (LoginDialog dialog = new LoginDialog())
+            {
+                dialog.FullFileName = model;
+                mServer.Dispose();
+                Assert.Equal("eDrawings", MessageBoxShownBy(dialog.SaveFileDialog));
+            }
+            Assert.Empty(mServer.Uploads);
+            Assert.Equal("eDrawings", MessageBoxShownBy(() => new LoginDialog().Dispose()));
+        }
+
+        /// <summary>
+        /// Runs the action and closes the message box it shows; the box's caption, or null.
+        /// </summary>
+        static string MessageBoxShownBy(Action action)
+        {
+            string caption = null;
+            using (Timer timer = new Timer { Interval = 100 })
+            {
+                timer.Tick += delegate
+                {
+                    Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal);
+                    if (box != null)
+                    {
+                        caption = box.Text;
+                        box.Close();
+                    }
+                };
+                timer.Start();
+                action();
+            }
+            return caption;
         }
     }
 }

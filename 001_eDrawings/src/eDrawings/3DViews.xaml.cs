@@ -3,6 +3,7 @@ namespace eDrawings
     using IEdw;
     using System;
     using System.Collections.Generic;
+    using System.Linq;
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Controls.Primitives;
@@ -298,7 +299,7 @@ namespace eDrawings
         /// <summary>
         /// Activates the named model break view and deactivates the others. The section tool is
         /// disabled while a model break view is active and enabled again when the active one is
-        /// turned off.
+        /// turned off with no other one activated.
         /// </summary>
         public void MBVSelection(string mbvName)
         {
@@ -309,6 +310,7 @@ namespace eDrawings
                 return;
             }
 
+            bool mbvActivated = ((MBVData)mainWnd.modelbreakviews.List_MBVs.DataContext).RootNodes.Any(node => node.MBVName == mbvName);
             foreach (MBVNode item in ((MBVData)mainWnd.modelbreakviews.List_MBVs.DataContext).RootNodes)
             {
                 if (item.MBVName == mbvName)
@@ -321,8 +323,11 @@ namespace eDrawings
                     if (item.Active)
                     {
                         item.Active = false;
-                        mainWnd.tSection.IsEnabled = true;
-                        mainWnd.DocProps.IsMBVSelected = false;
+                        if (!mbvActivated)
+                        {
+                            mainWnd.tSection.IsEnabled = true;
+                            mainWnd.DocProps.IsMBVSelected = false;
+                        }
                     }
                 }
             }
@@ -434,6 +439,7 @@ namespace eDrawings
             if ((DataContextDictionary != null) && DataContextDictionary.ContainsKey(doc))
             {
                     List_3DViews.DataContext = DataContextDictionary[theDoc];
+                    No3dViews.DataContext = List_3DViews.DataContext;
                     mw.DocProps.Has3DViews = ((_3DViewsData)List_3DViews.DataContext).DataItemsCount > 0;
                     if (((_3DViewsData)List_3DViews.DataContext).IsOldFileConfig)
                     {

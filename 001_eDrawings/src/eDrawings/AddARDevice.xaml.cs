@@ -31,7 +31,7 @@ namespace eDrawings
                     lastIpAdrr = (string)key.GetValue("IPAddress");
                     if (!String.IsNullOrWhiteSpace(lastIpAdrr))
                     {
-                        this.IPAddress.Text = lastIpAdrr;
+                        this.IPAddress.Text = lastIpAdrr.Split(';').Last(ip => !String.IsNullOrWhiteSpace(ip));
                     }
                 }
                 catch (System.Exception)

@@ -13,7 +13,7 @@ namespace eDrawings
         {
             // Repeated ForceBusy calls must not record Wait as the previous cursor, or Restore
             // would leave the app busy.
-            if (mPreviousCursor != Cursors.Wait)
+            if (Mouse.OverrideCursor != Cursors.Wait)
             {
                 mPreviousCursor = Mouse.OverrideCursor;
             }

@@ -42,6 +42,7 @@ namespace eDrawings
         {   
             InitializeComponent();
             this.Dock = System.Windows.Forms.DockStyle.Fill;
+            CreateURL();
             mLoginURL = iUrl;
             InitializeChromium();
             cookiesList = new List<Cookie>();
@@ -106,6 +107,7 @@ namespace eDrawings
                 StreamReader readerCookie = new StreamReader(dataStreamCookie);
                 JavaScriptSerializer jsonSerializerCookie = new JavaScriptSerializer();
                 strWebServices = readerCookie.ReadToEnd();
+                response.Close();
                 
                 dynamic resultObjCookie = jsonSerializerCookie.Deserialize<object>(strWebServices);
                 // Only the first platform's service list is searched.
@@ -129,7 +131,7 @@ namespace eDrawings
                     response.Close();
                     response = null;                
                 }
-               
+                MessageBox.Show(ex.Message, "eDrawings", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             finally
             {
@@ -167,17 +169,23 @@ namespace eDrawings
         
         private void ChromeBrowser_LoadingStateChanged(object sender, LoadingStateChangedEventArgs e)
         {
-            ShowBusyCursorDuringPageLoad();
+            // The browser raises this on its own thread, so the cursor is set on the control's.
+            if (this.InvokeRequired)
+            {
+                this.BeginInvoke(new Action(() => ShowBusyCursorDuringPageLoad(e.IsLoading)));
+            }
+            else
+            {
+                ShowBusyCursorDuringPageLoad(e.IsLoading);
+            }
         }
         /// <summary>
-        /// This toggles rather than reading the event's loading flag. It depends on
-        /// LoadingStateChanged firing in start/finish pairs, because an unpaired event leaves the
-        /// cursor inverted for the rest of the session.
+        /// The cursor follows the event's loading flag, however the events are paired.
         /// </summary>
-        private void ShowBusyCursorDuringPageLoad()
+        private void ShowBusyCursorDuringPageLoad(bool isLoading)
         {
                 //Show busy cursor if browser is loading, else show default cursor
-            if (this.UseWaitCursor)
+            if (!isLoading)
             {
                 this.UseWaitCursor = false;
             }
@@ -212,8 +220,9 @@ namespace eDrawings
             }
             else
             {
-                // Formats other than STL and SLDPRT are converted by the viewer. The path is
-                // passed without an extension, and the upload below opens exactly this path.
+                // Formats other than STL and SLDPRT are converted by the viewer to STL. The path
+                // is passed with that extension, and the upload below opens exactly this path.
+                strFileName = strFileName + ".STL";
                 mViewMgr.SaveAsSTLFor3DMarketplace(strFileName);
             }
             saveFileTo3DDrive(strFileName);                    
@@ -225,8 +234,8 @@ namespace eDrawings
             // get the webservices so we can get the ticket
             string nodeStr = "platforms";
             JavaScriptSerializer jsonSerializer = new JavaScriptSerializer();
-            // This relies on strWebServices having been filled by CreateURL, which only the
-            // parameterless constructor calls.
+            // This relies on strWebServices having been filled by CreateURL, which both
+            // constructors call.
             dynamic resultObj = jsonSerializer.Deserialize<object>(strWebServices);
             dynamic serv = resultObj[nodeStr][0]["services"];
             string tenant = resultObj[nodeStr][0]["id"];
@@ -304,7 +313,7 @@ namespace eDrawings
                 // The value starts 11 characters after the cookie name, skipping "JSESSIONID=",
                 // and runs to the next ';'. For "JSESSIONID=ab12; Path=/" the name is at 0, the
                 // ';' at 15, so Substring(11, 4) gives "ab12". A value with no ';' after it
-                // throws, which the catch below absorbs.
+                // throws, which the catch below reports.
                 int slashPos = setCookie.IndexOf("JSESSIONID");
                 int semiColPos = setCookie.IndexOf(";",slashPos + 1);
                 string jsessionidStr = setCookie.Substring(slashPos + 11, semiColPos - slashPos - 11);
@@ -318,6 +327,7 @@ namespace eDrawings
                 StreamReader reader = new StreamReader(dataStreamCAS3D);
                 JavaScriptSerializer jsonSerializer3D = new JavaScriptSerializer();
                 string responseFromServer = reader.ReadToEnd();
+                response.Close();
                 dynamic resultObj3D = jsonSerializer3D.Deserialize<object>(responseFromServer);
                 string ticket3D = resultObj3D["ticket"];
                 string actionURI = resultObj3D["actionurl"];
@@ -388,6 +398,7 @@ namespace eDrawings
                 StreamReader readerStratum = new StreamReader(stratumfinalStream);
                 XmlDocument xm = new XmlDocument();
                 string responseStringFromServer = readerStratum.ReadToEnd();
+                respUpload.Close();
                 // The receipt is the first single-quoted text found 20 characters past the start
                 // of the 17-character marker "__fcs__jobReceipt", so three characters after the
                 // marker are skipped before looking for quotes.
@@ -428,6 +439,7 @@ namespace eDrawings
                 StreamReader readerUpload = new StreamReader(dataStreamCAS3DFinal);
                 JavaScriptSerializer jsonSerializerUpload = new JavaScriptSerializer();
                 string responseFromServerUpload = readerUpload.ReadToEnd();
+                final3Dresponse.Close();
                 dynamic resultObjUpload = jsonSerializerUpload.Deserialize<object>(responseFromServerUpload);
                 string stratumID = resultObjUpload["id"];
                 string strStratumUrl = "";
@@ -451,6 +463,7 @@ namespace eDrawings
                     response.Close();
                     response = null;
                 }
+                MessageBox.Show(ex.Message, "eDrawings", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             finally
             {

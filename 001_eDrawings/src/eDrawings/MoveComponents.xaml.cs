@@ -114,8 +114,9 @@ namespace eDrawings
         {
             if (DataContextDictionary != null && DataContextDictionary.ContainsKey(doc) == true)
             {
-                // Only the map entry is removed. The triad handler and the current document
-                // reference are left as they are.
+                // The triad handler is removed from the document's manager with its map entry. The
+                // current document reference is left as it is.
+                DataContextDictionary[doc].OnTriadChanged -= new IEdw_ComponentMgr.TriadChangedChangedDelegate(this.MoveComponents_OnTriadChanged);
                 DataContextDictionary.Remove(doc);
             }
         }

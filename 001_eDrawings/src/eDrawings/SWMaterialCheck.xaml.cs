@@ -124,7 +124,7 @@ namespace eDrawings
         private void UnzipDownloadedFile()
         {
             string destinationPath = SWMaterialFolderBrowser.SelectedFolderPath + "\\SWAppearance2020";       
-            string finished = this.FindResource("textFinished") as string;
+            string finished = Dispatcher.Invoke(() => this.FindResource("textFinished") as string);
 
             //// Unzip file with progressbar ////
             using (ZipArchive archive = ZipFile.OpenRead(SWMaterialFolderBrowser.SelectedFolderPath + RemoteFileName))
@@ -181,6 +181,7 @@ namespace eDrawings
                 SWMaterialProgressBarDlg.ProgressBarWidget.Visibility = Visibility.Hidden;
                 // The chosen folder is published only after every entry was processed.
                 SWMaterialSelectedFolder = SWMaterialFolderBrowser.SelectedFolderPath;
+                CheckFailed = false;
                 SWMaterialProgressBarDlg.ProgressBarMessage.Text = (this.FindResource("textSWMaterialSetupComplete") as string) + ".";
                 SWMaterialProgressBarDlg.ProgressBarTitle.Text = this.FindResource("textComplete") as string;
                 SWMaterialProgressBarDlg.eProgressBarCancel.Content = this.FindResource("textFinish") as string;
@@ -192,7 +193,6 @@ namespace eDrawings
                 File.Delete(SWMaterialFolderBrowser.SelectedFolderPath + RemoteFileName);
             }
 
-            CheckFailed = false;
             return;
         }
     }

@@ -273,7 +273,7 @@ public partial class _3DExperienceHostWindow : Window
                 throw new Exception("Could not retrieve the connection manager - connection to 3dexp failed");
             }
             // if we have a named context, we want to login by default to that context
-            mMgr.UsePreferredContext((sNamedSpace.Trim().Length==0) || (sPreferredContext == "true"));
+            mMgr.UsePreferredContext(string.IsNullOrWhiteSpace(sNamedSpace) || (sPreferredContext == "true"));
 
             mUp = true;
 
@@ -770,14 +770,16 @@ public partial class _3DExperienceHostWindow : Window
                     break;
 
                 // The cache index is written before logging out. mBusy is set again after hiding
-                // so the asynchronous logout result (case 3) is what clears it.
+                // so the asynchronous logout result (case 3) is what clears it. Closing the window
+                // drops mMgr, so the manager is kept for the logout.
                 case eDrawings3DExperience.id.UserLoggedOutDash:
+                    ConnectMgr loggingOutMgr = mMgr;
                     win.mBusy = false;
                     win.Hide3DexpWindow();
                     mOfh.WriteToXML();
                     win.mBusy = true;
                     // 2. we will also log out, and we should log out of the desktop client alsoxs
-                    mMgr.LogOut();
+                    loggingOutMgr.LogOut();
                     break;
 
                 case eDrawings3DExperience.id.SignInRequest:
@@ -973,15 +975,15 @@ public partial class _3DExperienceHostWindow : Window
 
         using (new BusyCursor())
         {
-            // sCASCookie is null if ExtractServerInformation did not reach the Params node, and
-            // Length then throws.
-            if (sCASCookie.Length > 0)
+            // sCASCookie is null if ExtractServerInformation did not reach the Params node.
+            if (!string.IsNullOrEmpty(sCASCookie))
             {
                 mTryingRememberedCASCookie = true;
 
                 bool bres = mMgr.LoginWithCASCookie_Block(sCASCookie, sNamedSpace, sEnoviaURL, sCASServer);
                 if (bres)
                 {
+                    mTryingRememberedCASCookie = false;
                     mLoggedIn = true;
                     MainWindow.ToggleAll3DExpMenuState(true);
                 }
@@ -1159,10 +1161,8 @@ public partial class _3DExperienceHostWindow : Window
             string ext = System.IO.Path.GetExtension(path);
             string fnameonly = System.IO.Path.GetFileNameWithoutExtension(path);
             Guid uuid = Guid.NewGuid();
-            // GetDirectoryName returns no trailing separator, so the directory and name are joined
-            // with no backslash between them. Example: "C:\a" + "Model" + guid + ".easm" gives
-            // "C:\aModel<guid>.easm".
-            path = pathname + fnameonly + uuid +  ext;
+            // Example: "C:\a\Model.easm" gives "C:\a\Model<guid>.easm".
+            path = System.IO.Path.Combine(pathname, fnameonly + uuid +  ext);
             nameAndExt = fnameonly + uuid + ext;
         }
         // The wrapper is built from the original file name; the renamed path is used only when
@@ -1618,7 +1618,7 @@ public partial class _3DExperienceHostWindow : Window
 
     internal void Open3DDashboard()
     {
-        if (sDashboardURL.Length > 0)
+        if (!string.IsNullOrEmpty(sDashboardURL))
         {
             // the next line avoids reentering the login screen when cloud link is clicked 
             if (sCASCookie.Length <= 0)
