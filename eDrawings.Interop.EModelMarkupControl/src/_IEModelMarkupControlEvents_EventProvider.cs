@@ -21,28 +21,8 @@ namespace eDrawings.Interop.EModelMarkupControl
         /// </summary>
         private void Init()
         {
-            IConnectionPoint connectionPoint = null;
-            Guid eventsGuid = new Guid(new byte[]
-                {
-                    206,
-                    201,
-                    209,
-                    236,
-                    66,
-                    209,
-                    168,
-                    74,
-                    169,
-                    109,
-                    17,
-                    10,
-                    51,
-                    211,
-                    180,
-                    181
-                });
-            ((IConnectionPointContainer)m_wkConnectionPointContainer.Target).FindConnectionPoint(ref eventsGuid, out connectionPoint);
-            m_ConnectionPoint = (IConnectionPoint)connectionPoint;
+            Guid eventsGuid = typeof(_IEModelMarkupControlEvents).GUID;
+            ((IConnectionPointContainer)m_wkConnectionPointContainer.Target).FindConnectionPoint(ref eventsGuid, out m_ConnectionPoint);
             m_aEventSinkHelpers = new ArrayList();
         }
         /// <summary>
@@ -63,10 +43,8 @@ namespace eDrawings.Interop.EModelMarkupControl
                     Init();
                 }
                 _IEModelMarkupControlEvents_SinkHelper sinkHelper = new _IEModelMarkupControlEvents_SinkHelper();
-                int cookie = 0;
                 // The cookie is stored on the sink because Unadvise needs that exact value later.
-                m_ConnectionPoint.Advise(sinkHelper, out cookie);
-                sinkHelper.m_dwCookie = cookie;
+                m_ConnectionPoint.Advise(sinkHelper, out sinkHelper.m_dwCookie);
                 sinkHelper.m_OnMeasureResultsChangedDelegate = handler;
                 m_aEventSinkHelpers.Add(sinkHelper);
             }
@@ -112,7 +90,7 @@ namespace eDrawings.Interop.EModelMarkupControl
                                 }
                                 break;
                             }
-                            index = index + 1;
+                            index++;
                         }
                         while (index < count);
                     }

@@ -1,10 +1,12 @@
+using System.Runtime.InteropServices;
+
 namespace eDrawings.Interop.EModelMarkupControl
 {
     /// <summary>
     /// Event sink passed to Advise. Each instance holds one handler and the cookie that Advise
     /// returned for it.
     /// </summary>
-    [global::System.Runtime.InteropServices.TypeLibType(global::System.Runtime.InteropServices.TypeLibTypeFlags.FHidden), global::System.Runtime.InteropServices.ClassInterface(global::System.Runtime.InteropServices.ClassInterfaceType.None)]
+    [TypeLibType(TypeLibTypeFlags.FHidden), ClassInterface(ClassInterfaceType.None)]
     public sealed class _IEModelMarkupControlEvents_SinkHelper : _IEModelMarkupControlEvents
     {
         public _IEModelMarkupControlEvents_OnMeasureResultsChangedEventHandler m_OnMeasureResultsChangedDelegate;
@@ -15,7 +17,6 @@ namespace eDrawings.Interop.EModelMarkupControl
             if (m_OnMeasureResultsChangedDelegate != null)
             {
                 m_OnMeasureResultsChangedDelegate();
-                return;
             }
         }
         internal _IEModelMarkupControlEvents_SinkHelper()
