@@ -166,17 +166,17 @@ namespace eDrawings
             }
             // The view passed in must already be hosted in a MainWindow; otherwise the cast fails
             // or the result is null and setting DocProps throws.
-            var mainWindow1 = (MainWindow)Window.GetWindow(_3dviews);
+            var mainWindow = (MainWindow)Window.GetWindow(_3dviews);
             // Counts only the non-orphaned views kept from every configuration, so this can be
             // true while the active configuration has none; Has3dviewsInActiveConfig below reports
             // that separately.
             if (_rootnodes.Count > 0)
             {
-                mainWindow1.DocProps.Has3DViews = true;
+                mainWindow.DocProps.Has3DViews = true;
             }
             else
             {
-                mainWindow1.DocProps.Has3DViews = false;
+                mainWindow.DocProps.Has3DViews = false;
             }
 
             Has3dviewsInActiveConfig = theDoc.GetConfigMgr().ActiveConfig.Has3dViews;

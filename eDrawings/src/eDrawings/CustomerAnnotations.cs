@@ -79,7 +79,7 @@ namespace eDrawings
                 {
                     // The item selected in TopAnnotViews cannot be unchecked: its layer stays set
                     // and the box is ticked again.
-                    if (annotations.TopAnnotViews.SelectedItem != (object)this)
+                    if (annotations.TopAnnotViews.SelectedItem != this)
                     {
                         mDoc.GetAnnotationMgr().UnsetAnnotationLayer(senderCast.Item.AnnotViewID, senderCast.Item.CompPath);
                     }

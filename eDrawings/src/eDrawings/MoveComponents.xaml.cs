@@ -238,8 +238,8 @@ namespace eDrawings
             // This counts the digits after the first dot in the text the user currently has. It is
             // used to keep the trailing zeros the user typed, so a refresh from the triad does not
             // rewrite "1.50" as "1.5".
-            int oldValLength = iOldValue.ToString().Split('.').Count() > 1 ? iOldValue.ToString().Split('.').ToList().ElementAt(1).Length : 0;
-            int newValLength = strNewVal.ToString().Split('.').Count() > 1 ? strNewVal.ToString().Split('.').ToList().ElementAt(1).Length : 0;
+            int oldValLength = iOldValue.Split('.').Length > 1 ? iOldValue.Split('.')[1].Length : 0;
+            int newValLength = strNewVal.Split('.').Length > 1 ? strNewVal.Split('.')[1].Length : 0;
             int diff = oldValLength - newValLength;
             if (diff < 0)
             {

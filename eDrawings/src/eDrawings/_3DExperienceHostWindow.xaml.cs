@@ -101,8 +101,6 @@ public partial class _3DExperienceHostWindow : Window
     /// </summary>
     public static void ExtractServerInformation()
     {
-        TimeSpan t = DateTime.UtcNow - new DateTime(1970, 1, 1);
-        int secondsSinceEpoch = (int)t.TotalSeconds;
         DirectoryInfo di = new DirectoryInfo(Environment.GetEnvironmentVariable("LocalAppData") + "\\swcachedir");
 
         try
@@ -163,7 +161,6 @@ public partial class _3DExperienceHostWindow : Window
                 {
                     end = sEnoviaURL.IndexOf("/ematrix");
                 }
-                int strlen = sEnoviaURL.Length;
                 sEnoviaURL = sEnoviaURL.Substring(start+3, end-start-3);
                 sNamedSpace = node.Attributes["NamedSpace"].Value;
             }
@@ -356,9 +353,7 @@ public partial class _3DExperienceHostWindow : Window
     #region Message Handling
     internal static void ErrorMessageBox(string imessageBoxText, MessageBoxImage iIcon = MessageBoxImage.Error)
     {
-        MessageBoxButton btns = MessageBoxButton.OK;
-
-        MessageBoxResult res = EModelMessageBox.Show(imessageBoxText, "eDrawings", btns, iIcon);
+        EModelMessageBox.Show(imessageBoxText, "eDrawings", MessageBoxButton.OK, iIcon);
     }
 
     private static bool OnConnectionMessage(Int64 lParam)
@@ -410,7 +405,7 @@ public partial class _3DExperienceHostWindow : Window
 
         switch (actionType)
         {
-            case (ushort)(1):
+            case 1:
                 if (success)
                 {
                     IsLoggedIn = true;
@@ -446,7 +441,7 @@ public partial class _3DExperienceHostWindow : Window
                 ForceBusyCursor.Restore();
                 break;
 
-            case (ushort)(3):
+            case 3:
                 IsLoggedIn = false;
                 win.mBusy = false;
                 CleanUpCacheDirectory();
@@ -455,8 +450,8 @@ public partial class _3DExperienceHostWindow : Window
 
             // Search results (4) and the plain full search (20) both rebuild the list; previews
             // are requested only when the search succeeded.
-            case (ushort)(4):
-            case (ushort)(20):
+            case 4:
+            case 20:
                 ForceBusyCursor.Restore();
                 if (sOpenDialog != null)
                 {
@@ -475,7 +470,7 @@ public partial class _3DExperienceHostWindow : Window
                 win.mBusy = false;
                 break;
 
-            case (ushort)(5):
+            case 5:
                 if (!success)
                 {
                     ErrorMessageBox(App.GetResourceString(ResourceStrings.text3Dexperror4));
@@ -488,7 +483,7 @@ public partial class _3DExperienceHostWindow : Window
                 }
                 break;
 
-            case (ushort)(6):
+            case 6:
                 // sOpenDialog is used here without a null check, unlike the other cases; a
                 // download result is expected to come only from the open dialog.
                 sOpenDialog.EnableButtons();
@@ -497,19 +492,19 @@ public partial class _3DExperienceHostWindow : Window
                 {
                     // get the file OID from new index
                     // check downloadfiles for OID
-                    SWFileInfoWrapper s4 = mMgr.GetTransactionFileAt(0);
+                    SWFileInfoWrapper swfi = mMgr.GetTransactionFileAt(0);
                     string downloadPath = null;
                     
                     string fname = null;
                     DirectoryInfo di = new DirectoryInfo(Environment.GetEnvironmentVariable("LocalAppData") + "\\swcachedir");
                     downloadPath = di.FullName;
-                    s4.GetProperty("filename", ref fname);
+                    swfi.GetProperty("filename", ref fname);
                     
                     string fullPath = downloadPath + "\\" + fname;
 
                     //we actually dont need to mark the file..
                     //it is now equal to what is on the server, but we always re-download; the check has been done
-                    mOfh.MarkFileAsDownloaded(fullPath, s4);
+                    mOfh.MarkFileAsDownloaded(fullPath, swfi);
                     win.Hide();
                     Collection<SceneMain> s = SceneMain.SceneCollection;
                     // With no document open there is no scene yet: the first main window opens it.
@@ -522,8 +517,8 @@ public partial class _3DExperienceHostWindow : Window
                 ForceBusyCursor.Restore();
                 break;
 
-            case (ushort)(11):
-            case (ushort)(12):
+            case 11:
+            case 12:
                 if (!success)
                 {
                     ErrorMessageBox(App.GetResourceString(ResourceStrings.text3Dexperror6));
@@ -536,21 +531,21 @@ public partial class _3DExperienceHostWindow : Window
                 }
                 break;
 
-            case (ushort)(13):
+            case 13:
                 if (success)
                 {
                     // get the file OID from new index
                     // check downloadfiles for OID
-                    SWFileInfoWrapper s4 = mMgr.GetTransactionFileAt(1);
+                    SWFileInfoWrapper swfi = mMgr.GetTransactionFileAt(1);
                     // technically, since it is a checkin, the file should not show up in getallrevisions until it is fully done
                     // need to figure out how to avoid having to erase it and find it in the cache
                     // we could erase it- need to make sure - somehow - that if the same user opens the same file twice (from outside) we dont re-download
-                    if (s4 != null)
+                    if (swfi != null)
                     {
                         DirectoryInfo di = new DirectoryInfo(Environment.GetEnvironmentVariable("LocalAppData") + "\\swcachedir");
                         string downloadPath = di.FullName;
-                        string fullPath = downloadPath + "\\" + s4.GetProperty("filename");
-                        mOfh.MarkFileAsDownloaded(fullPath, s4);
+                        string fullPath = downloadPath + "\\" + swfi.GetProperty("filename");
+                        mOfh.MarkFileAsDownloaded(fullPath, swfi);
                     }
 
                     ErrorMessageBox(App.GetResourceString(ResourceStrings.text3Dexpsuccess1), MessageBoxImage.None);
@@ -571,7 +566,7 @@ public partial class _3DExperienceHostWindow : Window
                 win.mBusy = false;
                 break;
 
-            case (ushort)(18):
+            case 18:
                 if (success)
                 {
                     UpdateSearchDialog();
@@ -584,7 +579,7 @@ public partial class _3DExperienceHostWindow : Window
                 win.mBusy = false;
                 break;
 
-            case (ushort)(19):
+            case 19:
                 if (success)
                 {
                     UpdateSearchDialog();
@@ -599,7 +594,7 @@ public partial class _3DExperienceHostWindow : Window
 
             // used to be in the actiontype 20.. but the event was fired also via the 
             // auto-preview mechanism- giving errors. Fixed by swapping 5 and 20.
-            case (ushort)(22):
+            case 22:
                 if (success)
                 {
                     UpdatePreviews();
@@ -612,7 +607,7 @@ public partial class _3DExperienceHostWindow : Window
                 win.mBusy = false;
                 break;
 
-             case (ushort)(25):
+             case 25:
                 if (success)
                 {
                     string[] lcl = null;
@@ -844,16 +839,16 @@ public partial class _3DExperienceHostWindow : Window
                     System.Diagnostics.Debug.Print("this is the thgread requesting opening the file " + Thread.CurrentThread.ManagedThreadId.ToString() + "/n");
 
                     Collection<string> final = e.Args;
-                    SWFileInfoWrapper swfi2 = mOfh.DisplayList[final[0]];
+                    SWFileInfoWrapper swfiToOpen = mOfh.DisplayList[final[0]];
                     // If the file is already open in a tab, that tab is activated and this window
                     // closes, so nothing is downloaded.
-                    bool res = HandleAlreadyOpenFile(swfi2);
+                    bool res = HandleAlreadyOpenFile(swfiToOpen);
                     if (!res)
                         break;
 
                     ForceBusyCursor.ForceBusy();
                     win.mBusy = true;
-                    mMgr.Download(swfi2);
+                    mMgr.Download(swfiToOpen);
                    break;
 
                 case eDrawings3DExperience.id.NavToSignInPage:
@@ -878,7 +873,7 @@ public partial class _3DExperienceHostWindow : Window
                     // need to query the server- to see if indeed the user has permission to delete
                     // and to make sure we have the latest data
                     // but for now, we will simplify and will assume all correct- if we call delete
-                    SWFileInfoWrapper swfi3 = mOfh.DisplayList[fdargs[0]];
+                    SWFileInfoWrapper swfiToDelete = mOfh.DisplayList[fdargs[0]];
                     // User info is fetched with a blocking call only before the first delete in
                     // the process, since firsttime is static.
                     if (firsttime)
@@ -889,7 +884,7 @@ public partial class _3DExperienceHostWindow : Window
                         ForceBusyCursor.Restore();
 
                     }
-                    SWFileInfoWrapper[] dict = { swfi3 };
+                    SWFileInfoWrapper[] dict = { swfiToDelete };
                     ForceBusyCursor.ForceBusy();
                     bool bres = mMgr.DeleteDocuments_Block(dict);
                     ForceBusyCursor.Restore();
@@ -937,19 +932,19 @@ public partial class _3DExperienceHostWindow : Window
     {
         if (swfi == null) return true;
         Collection<SceneMain> s = SceneMain.SceneCollection;
-        foreach (SceneMain eye in s)
+        foreach (SceneMain scene in s)
         {
-            if (eye != null)
+            if (scene != null)
             {
-                if (eye.GetMainWindow != null)
+                if (scene.GetMainWindow != null)
                 {
-                    if (eye.GetMainWindow.Doc != null)
+                    if (scene.GetMainWindow.Doc != null)
                     {
-                        string st = eye.GetMainWindow.Doc.FilenameAndPath();
+                        string st = scene.GetMainWindow.Doc.FilenameAndPath();
                         string fnameonly = System.IO.Path.GetFileName(st);
                         if (swfi.GetProperty("title") == fnameonly)
                         {
-                            eye.GetMainWindow.Activate();
+                            scene.GetMainWindow.Activate();
                             _3DExperienceHostWindow win = Get3DExpWindow();
                             win.Hide3DexpWindow();
                             return false;
@@ -1317,19 +1312,19 @@ public partial class _3DExperienceHostWindow : Window
                     // usual save case ...so we need this code the second time around- and get rid of the annoying crash dump each time..
 
                     Collection<SceneMain> s = SceneMain.SceneCollection;
-                    foreach (SceneMain eye in s)
+                    foreach (SceneMain scene in s)
                     {
-                        if (eye != null)
+                        if (scene != null)
                         {
-                            if (eye.GetMainWindow != null)
+                            if (scene.GetMainWindow != null)
                             {
-                                if (eye.GetMainWindow.Doc != null)
+                                if (scene.GetMainWindow.Doc != null)
                                 {
-                                    string st = eye.GetMainWindow.Doc.FilenameAndPath();
+                                    string st = scene.GetMainWindow.Doc.FilenameAndPath();
                                     string fnameonly = System.IO.Path.GetFileName(st);
                                     if (swfi.GetProperty("title") == fnameonly)
                                     {
-                                        ((E_NET.E_NET_View)eye.GetMainWindow.GetView).FileSaveAs();
+                                        ((E_NET.E_NET_View)scene.GetMainWindow.GetView).FileSaveAs();
                                         _3DExperienceHostWindow win = _3DExperienceHostWindow.Get3DExpWindow();
                                         win.Hide3DexpWindow();
 
@@ -1525,10 +1520,10 @@ public partial class _3DExperienceHostWindow : Window
         // just the filenameonly is the kicker- then add the default heredensc
         if (mOfh.IsFileOffline(path))
         {
-            SWFileInfoWrapper sw1 = mOfh.DownloadedFiles[path];
-            swfiout.SetProperty("name", sw1.GetProperty("name"));
-            swfiout.SetProperty("dirname", sw1.GetProperty("dirname"));
-            swfiout.SetProperty("title", sw1.GetProperty("title"));
+            SWFileInfoWrapper swfiDownloaded = mOfh.DownloadedFiles[path];
+            swfiout.SetProperty("name", swfiDownloaded.GetProperty("name"));
+            swfiout.SetProperty("dirname", swfiDownloaded.GetProperty("dirname"));
+            swfiout.SetProperty("title", swfiDownloaded.GetProperty("title"));
             swfiout.SetProperty("_path", path);
         }
         else

@@ -48,10 +48,10 @@ namespace eDrawings3DExperience
             get { return mImageCache; }
         }
   
-        public OffLineCacheHelper(string p, _3DExp.ConnectMgr iMgr)
+        public OffLineCacheHelper(string iXMLname, _3DExp.ConnectMgr iMgr)
         {
             mMgr = iMgr;
-            mXMLname = p;
+            mXMLname = iXMLname;
             InitOffline();
             InitOnline();
         }
@@ -76,9 +76,8 @@ namespace eDrawings3DExperience
             {
                 _3DExp.SWFileInfoWrapper lW = mMgr.GetSearchFileAt(i);
 
-                string l = null;
-                lW.GetProperty("oid", ref l);
-                string lOid = l;
+                string lOid = null;
+                lW.GetProperty("oid", ref lOid);
                 // Dictionary.Add throws on a duplicate oid or a null oid, so the search list must
                 // hold each oid once and every entry must carry one.
                 mFromDB.Add(lOid, lW);
@@ -185,8 +184,6 @@ namespace eDrawings3DExperience
                     }
                     else 
                     {
-                        _3DExp.SWFileInfoWrapper lOfflineInfo = new _3DExp.SWFileInfoWrapper();
-
                         // The GMT suffix makes Parse return local time, so both sides compare in
                         // the same zone, e.g. "2017-05-02 10:00:00 GMT" becomes 12:00 at UTC+2.
                         DateTime OnlineTime = DateTime.Parse(lRemoteDate);
@@ -252,14 +249,14 @@ namespace eDrawings3DExperience
             XmlElement root = xmlDocument.DocumentElement;
             xmlDocument.InsertBefore(xmlDeclaration, root);
 
-            XmlElement ele1 = xmlDocument.CreateElement(string.Empty, "Root", string.Empty);
-            xmlDocument.AppendChild(ele1);
+            XmlElement rootEl = xmlDocument.CreateElement(string.Empty, "Root", string.Empty);
+            xmlDocument.AppendChild(rootEl);
 
-            XmlElement ele2 = xmlDocument.CreateElement(string.Empty, "SearchList", string.Empty);
-            ele1.AppendChild(ele2);
+            XmlElement searchListEl = xmlDocument.CreateElement(string.Empty, "SearchList", string.Empty);
+            rootEl.AppendChild(searchListEl);
 
-            XmlElement ele3 = xmlDocument.CreateElement(string.Empty, "CSList", string.Empty);
-            ele1.AppendChild(ele3);
+            XmlElement csListEl = xmlDocument.CreateElement(string.Empty, "CSList", string.Empty);
+            rootEl.AppendChild(csListEl);
 
             foreach (KeyValuePair<string, _3DExp.SWFileInfoWrapper> entry in mToDisplay)
             {
@@ -287,7 +284,7 @@ namespace eDrawings3DExperience
                     	//Eating xml exception for property name starting with an illegal character
                     }
                 }
-                ele2.AppendChild(subElement);
+                searchListEl.AppendChild(subElement);
             }
 
             
@@ -297,9 +294,9 @@ namespace eDrawings3DExperience
             // offline are not written.
             foreach(string cs in csl)
             {
-                XmlElement cEl2 = xmlDocument.CreateElement(string.Empty, "CS", string.Empty);
-                cEl2.SetAttribute("name", cs);
-                ele3.AppendChild(cEl2);
+                XmlElement csEl = xmlDocument.CreateElement(string.Empty, "CS", string.Empty);
+                csEl.SetAttribute("name", cs);
+                csListEl.AppendChild(csEl);
             }
 
             // Saving to a side file first means a failed save leaves the previous XML untouched.
