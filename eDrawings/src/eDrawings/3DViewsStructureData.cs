@@ -27,7 +27,7 @@ namespace eDrawings
         private int _datacount;
 
         private bool _IsOldFileConfig;
-        private _3DViewsNode _noderefrences;
+        private _3DViewsNode _selectedNode;
 
 
         private bool m_ShowAll3dViews;
@@ -80,10 +80,10 @@ namespace eDrawings
         /// </summary>
         public _3DViewsNode SelectedNode
         {
-            get { return _noderefrences; }
+            get { return _selectedNode; }
             set
             {
-                _noderefrences = value;
+                _selectedNode = value;
                 OnPropertyChanged("SelectedNode");
             }
         }

@@ -74,20 +74,20 @@ namespace eDrawings
                 if (isValid == false)
                 {
                     
-                    System.Windows.Forms.DialogResult result = System.Windows.Forms.MessageBox.Show("IP Address is invalid", "Error", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Warning);
+                    System.Windows.Forms.MessageBox.Show("IP Address is invalid", "Error", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Warning);
                     return;
 
                 }
             }
             catch (System.Exception)
             {
-                System.Windows.Forms.DialogResult result = System.Windows.Forms.MessageBox.Show("IP Address is invalid", "Error", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Warning);
+                System.Windows.Forms.MessageBox.Show("IP Address is invalid", "Error", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Warning);
                 return;
             }
 
             if (ValidateIPv4(this.IPAddress.Text) == false)
             {
-                System.Windows.Forms.DialogResult result = System.Windows.Forms.MessageBox.Show("IP Address is invalid", "Error", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Warning);
+                System.Windows.Forms.MessageBox.Show("IP Address is invalid", "Error", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Warning);
                 return;
             }
 

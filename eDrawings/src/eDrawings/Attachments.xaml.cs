@@ -313,12 +313,12 @@ namespace eDrawings
             eTabItem selectedTab = null;
             foreach (MainWindow cWindow in MainWindow.mainWindowCollection)
             {
-                foreach (eTabItem win in cWindow.mainTabControl.GetItems())
+                foreach (eTabItem tabItem in cWindow.mainTabControl.GetItems())
                 {
-                    if (win.mSceneWindow.Doc.AttachmentId != -1 && win.mSceneWindow.Doc.FilenameAndPath().Contains(attachmentName)
-                      && win.mSceneWindow.Doc.GetParentDoc() == theDoc)
+                    if (tabItem.mSceneWindow.Doc.AttachmentId != -1 && tabItem.mSceneWindow.Doc.FilenameAndPath().Contains(attachmentName)
+                      && tabItem.mSceneWindow.Doc.GetParentDoc() == theDoc)
                     {
-                        selectedTab = win;
+                        selectedTab = tabItem;
                         break;
                     }
                 }

@@ -372,23 +372,21 @@ namespace eDrawings
                 FileStream fileStream = new FileStream(sFilename, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                 byte[] buffer = new byte[4096];
                 int bytesRead = 0;
-                int j = 0;
                 while ((bytesRead = fileStream.Read(buffer, 0, buffer.Length)) != 0)
                 {
                     requestStream.Write(buffer, 0, bytesRead);
-                    j++;
                 }
                 fileStream.Close();
                 requestStream.Write(bndy, 0, bndy.Length);
-                string streamSource2 = "Content-Disposition: form-data; name=\"file-title\"\r\n\r\n";
-                streamSource2 = streamSource2 + fileName;
-                byte[] streamSource2ByteArray = System.Text.Encoding.UTF8.GetBytes(streamSource2);
-                requestStream.Write(streamSource2ByteArray, 0, streamSource2ByteArray.Length);
+                string fileTitlestr = "Content-Disposition: form-data; name=\"file-title\"\r\n\r\n";
+                fileTitlestr = fileTitlestr + fileName;
+                byte[] fileTitleByteArray = System.Text.Encoding.UTF8.GetBytes(fileTitlestr);
+                requestStream.Write(fileTitleByteArray, 0, fileTitleByteArray.Length);
                 requestStream.Write(bndy, 0, bndy.Length);
-                string streamSource3 = "Content-Disposition: form-data; name=\"file-description\"\r\n\r\n";
-                streamSource3 = streamSource3 + fileName;
-                byte[] streamSource3ByteArray = System.Text.Encoding.UTF8.GetBytes(streamSource3);
-                requestStream.Write(streamSource3ByteArray, 0, streamSource3ByteArray.Length);
+                string fileDescriptionstr = "Content-Disposition: form-data; name=\"file-description\"\r\n\r\n";
+                fileDescriptionstr = fileDescriptionstr + fileName;
+                byte[] fileDescriptionByteArray = System.Text.Encoding.UTF8.GetBytes(fileDescriptionstr);
+                requestStream.Write(fileDescriptionByteArray, 0, fileDescriptionByteArray.Length);
                 byte[] trailer = System.Text.Encoding.ASCII.GetBytes("\r\n--" + boundary + "--\r\n");
                 requestStream.Write(trailer, 0, trailer.Length);
                 requestStream.Close();

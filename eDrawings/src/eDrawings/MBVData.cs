@@ -14,7 +14,7 @@ namespace eDrawings
         int dataItemsCount;
         private MBVNode curNode;
 
-        public MBVData(IEdw.IEdw_Doc doc, ModelBreakViews explodes)
+        public MBVData(IEdw.IEdw_Doc doc, ModelBreakViews modelBreakViews)
         {
             rootNodes = new ObservableCollection<MBVNode>();
             theDoc = doc;

@@ -104,8 +104,7 @@ namespace eDrawings
                 
             for (int i = 0; i < results.Count() - 1; i++)
             {
-                String res1 = results[i];
-                MeasureResultText.Inlines.Add(new Run(res1));
+                MeasureResultText.Inlines.Add(new Run(results[i]));
                 MeasureResultText.Inlines.Add(new LineBreak());
             }
 

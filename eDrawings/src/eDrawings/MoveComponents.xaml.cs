@@ -331,7 +331,7 @@ namespace eDrawings
 
             // Coordinate boxes stay enabled only when a non-free tool is active and the triad is
             // visible. This is applied last because the Enable helpers above set the same boxes.
-            bool state2 = (moveComponentState == true && mComponentMgr.TriadIsShown == true);
+            bool moveControlsState = (moveComponentState == true && mComponentMgr.TriadIsShown == true);
 
             this.MoveXYZ.IsEnabled = moveComponentState;
             this.MoveTranslate.IsEnabled = moveComponentState;
@@ -340,7 +340,7 @@ namespace eDrawings
             this.EnableTranslateControls(moveComponentState);
             this.EnableRotateControls(moveComponentState);
 
-            this.EnableMoveControls(state2);
+            this.EnableMoveControls(moveControlsState);
         }
 
         private void EnableMoveControls(bool enable)
